@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class ManagersDND : MonoBehaviour
+{
+    public static ManagersDND instance;
+
+    private void Awake()
+    {
+        // Keeps the first copy across scene loads and destroys any later duplicate.
+        if (instance != null)
+        {
+            Destroy(this.gameObject);
+            return;
+        }
+        instance = this;
+        DontDestroyOnLoad(this.gameObject);
+    }
+}
