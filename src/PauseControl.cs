@@ -8,9 +8,9 @@ public class PauseControl : MonoBehaviour
 
     private void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Escape))
+        // Follows the pause menu, so Escape, Resume, Load and Quit all stop or restart game time.
+        if (gameIsPaused != PauseFunctions.isPaused)
         {
-            // Escape toggles, so pressing it twice resumes.
             gameIsPaused = !gameIsPaused;
 
             PauseGame();

@@ -68,6 +68,7 @@ public class PauseFunctions : MonoBehaviour
         // Cleared before leaving, since the static flag would otherwise keep the next session
         // paused.
         isPaused = false;
+        pauseMenu.enabled = false;
         SceneManager.LoadScene("Main Menu");
     }
 
