@@ -12,6 +12,7 @@ using UnityEngine.UI;
 // The console host: builds the scenes in the engine's stead, loads the Main Menu, then runs one typed command a line.
 Scenes.Register();
 Engine.Boot();
+Engine.Frame();
 Console.WriteLine(Game.Screen());
 string line;
 while (!Engine.quit && (line = Console.ReadLine()) != null)

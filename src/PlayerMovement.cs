@@ -109,8 +109,8 @@ public class PlayerMovement : MonoBehaviour
     private IEnumerator RandomEncounter()
     {
         // The chance only grows once the player has left the classroom and is giving movement
-        // input.
-        if(GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerStoreInfo>().hasLeftClassroom == true && isMoving == true)
+        // input while able to walk: not during a dialogue, nor in battle, where this is disabled.
+        if(GameObject.FindGameObjectWithTag("Player").GetComponent<PlayerStoreInfo>().hasLeftClassroom == true && isMoving == true && enabled && DialogueDisplayer.isDisplaying == false)
         {
             // Example: after 4 moving checks the chance is 20, and Random.Range(0, 100) returns 0
             // to 99, so a roll below 20 triggers, a 20% chance. At 100 or more every roll
