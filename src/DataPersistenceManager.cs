@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -14,6 +15,8 @@ public class DataPersistenceManager : MonoBehaviour
 
     public static DataPersistenceManager instance { get; private set; }
 
+    private string FilePath => Path.Combine(Application.persistentDataPath, fileName);
+
     private void Awake()
     {
         // Keeps the first copy across scene loads and destroys any later duplicate.
@@ -29,19 +32,8 @@ public class DataPersistenceManager : MonoBehaviour
 
     private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
     {
-        LoadGame();
-    }
-
-    public void NewGame()
-    {
-        gameData = new GameData();
-    }
-
-    public void LoadGame()
-    {
-        string path = Path.Combine(Application.persistentDataPath, fileName);
         // With no file there is no data.
-        gameData = File.Exists(path) ? JsonUtility.FromJson<GameData>(File.ReadAllText(path)) : null;
+        gameData = File.Exists(FilePath) ? JsonUtility.FromJson<GameData>(File.ReadAllText(FilePath)) : null;
         if (gameData == null)
         {
             return;
@@ -51,6 +43,11 @@ public class DataPersistenceManager : MonoBehaviour
         {
             dataPersistenceObj.LoadData(gameData);
         }
+    }
+
+    public void NewGame()
+    {
+        gameData = new GameData();
     }
 
     public void SaveGame()
@@ -67,7 +64,7 @@ public class DataPersistenceManager : MonoBehaviour
         }
 
         Directory.CreateDirectory(Application.persistentDataPath);
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, fileName), JsonUtility.ToJson(gameData));
+        File.WriteAllText(FilePath, JsonUtility.ToJson(gameData));
     }
 
     public bool HasGameData()
@@ -111,7 +108,7 @@ public class DataPersistenceManager : MonoBehaviour
     }
 
     // Inactive objects are included, as BattleSystem finds its interfaces.
-    private System.Collections.Generic.IEnumerable<IDataPersistence> FindAllDataPersistenceObjects()
+    private IEnumerable<IDataPersistence> FindAllDataPersistenceObjects()
     {
         return FindObjectsOfType<MonoBehaviour>(true).OfType<IDataPersistence>();
     }

@@ -137,10 +137,11 @@ public class OverworldTests : GameTest
         Do("move 0 1");
         for (int i = 0; i < 30 && !DialogueDisplayer.isDisplaying; i++) Do("wait 1");
         Assert.True(Player.GetComponent<PlayerMovement>().chanceToEncounter > 0);
-        Assert.Contains("Something blocks your way!", Do("move 0 0", "wait 1"));
+        Assert.Contains("Line: Student: Something blocks your way!", Do("wait 3"));
         ClickThrough();
         Do("wait 2.1");
         Assert.Contains(Battle.enemyUnit.unitName, new[] { "Pop Quiz", "Overdue Essay" });
+        Assert.DoesNotContain("Line:", Do("wait 20"));
     }
 
     [Fact]
