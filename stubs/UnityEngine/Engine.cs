@@ -102,7 +102,7 @@ namespace UnityEngine
 
         static bool IsRunning(MonoBehaviour b) => !b.destroyed && b.enabled && b.awoken && b.gameObject.activeInHierarchy;
         static IEnumerable<MonoBehaviour> Running() =>
-            InScene().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>().Where(IsRunning);
+            InScene().SelectMany(g => g.components).OfType<MonoBehaviour>().Where(IsRunning);
 
         static void LoadPending()
         {
