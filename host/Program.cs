@@ -24,7 +24,7 @@ public static class Game
 {
     const string Help = "Commands: wait S | move X Y | press F | press Escape | click | button NAME | hover NAME | unhover NAME | quit";
 
-    // Runs one command, then one frame (wait runs S seconds of frames), and returns the screen.
+    // Runs one command, then one frame (wait runs S seconds of frames) and the first frame of a scene they loaded, and returns the screen.
     public static string Command(string line)
     {
         string[] words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
@@ -33,7 +33,7 @@ public static class Game
         {
             case "wait":
                 Engine.Wait(float.Parse(rest, CultureInfo.InvariantCulture));
-                return Screen();
+                return Settled();
             case "move":
                 Engine.Act("Move", new Vector2(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)));
                 break;
@@ -65,6 +65,13 @@ public static class Game
                 return Help;
         }
         Engine.Frame();
+        return Settled();
+    }
+
+    // A player sees a new scene only after its first frame, as at boot.
+    static string Settled()
+    {
+        if (Engine.sceneIsNew) Engine.Frame();
         return Screen();
     }
 

@@ -15,8 +15,8 @@ public class OverworldTests : GameTest
         Assert.Equal((1, 1), (Inventory.instance.numOfHealthPotions, Inventory.instance.numOfManaPotions));
 
         Teleport(3, -1);
-        Do("press Escape", "button Save", "button Quit", "button Yes", "wait 3.1");
-        Assert.Equal("Main Menu", Scene);
+        Assert.Contains("[New Game] (locked)", Do("press Escape", "button Save", "button Quit", "button Yes"));
+        Do("wait 3.1");
         Assert.Contains("Player at (3, -1)", Do("button Continue", "wait 0.1"));
 
         Do("press Escape", "button Quit", "button Yes", "wait 3.1", "button Quit");
@@ -182,7 +182,7 @@ public class OverworldTests : GameTest
     [Fact]
     public void PauseStopsTimeAndOffersResumeSaveLoadAndQuit()
     {
-        NewGame();
+        Do("wait 3", "button New Game");
         Assert.Contains("[Resume]", Do("press Escape"));
         Assert.Equal(0f, Time.timeScale);
         Assert.DoesNotContain("[Resume]", Do("button Resume"));

@@ -25,6 +25,8 @@ namespace UnityEngine
         internal static int frame;
         internal static Scene activeScene;
         public static bool quit;
+        // Set when a scene loads, cleared when its first frame starts.
+        public static bool sceneIsNew;
 
         // Registers the builder of the next scene in build order.
         public static void AddScene(string name, Action build) => scenes.Add((name, build));
@@ -69,6 +71,7 @@ namespace UnityEngine
 
         public static void Frame()
         {
+            sceneIsNew = false;
             frame++;
             foreach (MonoBehaviour b in Running().Where(b => !b.started).ToList())
             {
@@ -117,6 +120,7 @@ namespace UnityEngine
             foreach (GameObject root in objects.Skip(first).Where(g => g.transform.parent == null).ToList()) Wake(root);
             SceneManager.Raise(activeScene);
             DestroyQueued();
+            sceneIsNew = true;
         }
 
         // Awake and OnEnable for the behaviours that have just become active.
