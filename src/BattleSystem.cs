@@ -314,7 +314,7 @@ public class BattleSystem : MonoBehaviour, IDataPersistence
         }
         else if (state == BattleState.LOST)
         {
-            isStartOfBattle = true;
+            isStartOfBattle = false;
 
             dialogueText.text = "You were defeated.";
             playerUnit.gameObject.GetComponent<Animator>().SetTrigger("isDead");
@@ -325,8 +325,8 @@ public class BattleSystem : MonoBehaviour, IDataPersistence
 
             yield return new WaitForSeconds(4f);
             DataPersistenceManager.instance.SaveGame();
-            // Reloads this scene; isStartOfBattle here is set true, so enemy HP from the save is
-            // used only if saved data says otherwise.
+            // Reloads this scene; isStartOfBattle is saved false, so the enemy keeps its HP from the
+            // save.
             SceneManager.LoadScene("BattleScene");
         }
     }

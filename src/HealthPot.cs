@@ -37,6 +37,10 @@ public class HealthPot : MonoBehaviour
     //When called, the health potion is collected and should disappear
     public void Collect()
     {
+        if (collected == true)
+        {
+            return;
+        }
         Inventory.instance.numOfHealthPotions++;
         collected = true;
         visual.gameObject.SetActive(false);

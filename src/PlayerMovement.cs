@@ -28,7 +28,7 @@ public class PlayerMovement : MonoBehaviour
     {
         Move();
         //isMoving used for boolean expression for moving random encouters. Should encounter when player is moving
-        if (rawInput == Vector2.zero)
+        if (rawInput == Vector2.zero || DialogueDisplayer.isDisplaying || PauseFunctions.isPaused)
         {
             isMoving = false;
             return;
@@ -49,18 +49,22 @@ public class PlayerMovement : MonoBehaviour
             // Example: moveSpeed 5 with a 0.02 s fixed step moves 0.1 units per step at full
             // input.
             Vector3 moveDir = rawInput * moveSpeed * Time.deltaTime;
-            GetComponent<Rigidbody2D>().MovePosition(transform.position += moveDir);
+            GetComponent<Rigidbody2D>().MovePosition(transform.position + moveDir);
 
             // Vertical input takes priority over horizontal when choosing the walk animation.
             if(rawInput.y > 0)
             {
                 GetComponent<Animator>().SetBool("walkingBackward", true);
                 GetComponent<Animator>().SetBool("walkingForward", false);
+                GetComponent<Animator>().SetBool("walkingLeft", false);
+                GetComponent<Animator>().SetBool("walkingRight", false);
             }
             else if (rawInput.y < 0)
             {
                 GetComponent<Animator>().SetBool("walkingForward", true);
                 GetComponent<Animator>().SetBool("walkingBackward", false);
+                GetComponent<Animator>().SetBool("walkingLeft", false);
+                GetComponent<Animator>().SetBool("walkingRight", false);
             }
             else if (rawInput.x > 0)
             {

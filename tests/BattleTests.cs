@@ -27,7 +27,9 @@ public class BattleTests : GameTest
         int hpAtStart = PlayerUnit.currentHP;
         PlayerUnit.currentHP = 2;
         Assert.Contains("You were defeated.", Do("button Attack", "wait 3"));
-        Assert.Contains("Pop Quiz approaches...", Do("wait 4.1"));
+        string restart = Do("wait 4.1");
+        Assert.Contains("Pop Quiz approaches...", restart);
+        Assert.Contains("HP: 10/20", restart);
         Assert.Equal(hpAtStart, PlayerUnit.currentHP);
     }
 

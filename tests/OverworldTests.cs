@@ -90,6 +90,7 @@ public class OverworldTests : GameTest
         Teleport(0, -2.5f);
         Assert.Contains("Potion Sprite: sprite health potion", Do("wait 0.1"));
         Assert.DoesNotContain("Potion Sprite", Do("press F", "wait 0.1"));
+        Do("press F", "wait 0.1");
         Assert.Equal(2, Inventory.instance.numOfHealthPotions);
     }
 
